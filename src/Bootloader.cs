@@ -338,6 +338,7 @@ namespace ElviTor
             byte[] arr;
             int len = 0;
             int j = 0;
+            bool escaped = false;
 
             timeout = false;
             // Polls until an unescaped EOT arrives or the one-second timer sets timeout.
@@ -348,13 +349,16 @@ namespace ElviTor
                 {
                     RxBuf[len++] = (byte)sp.ReadByte();
 
-                    // An EOT preceded by DLE is data, not the end of the frame.
-                    if (len > 2 && RxBuf[len - 1] == EOT && RxBuf[len - 2] != DLE)
+                    // An EOT escaped by a DLE is data, not the end of the frame.
+                    if (len > 2 && RxBuf[len - 1] == EOT && !escaped)
                     {
                         break;
                     }
+                    escaped = !escaped && RxBuf[len - 1] == DLE;
                 }
             }
+            // Stopped so that the next Receive starts a full second again.
+            timer.Enabled = false;
             
 
             if (timeout)
@@ -369,12 +373,13 @@ namespace ElviTor
 
             for (int i = HEADER_LEN; i < len - EOT_LEN; i++)
             {
-                // A DLE is dropped unless the byte before it was also a DLE, so DLE DLE yields one
-                // DLE.
-                if (RxBuf[i] != DLE || RxBuf[i - 1] == DLE)
+                // A DLE is dropped unless it is escaped by the DLE before it, so DLE DLE yields one
+                // DLE. escaped is false here, as the frame ended on an unescaped EOT.
+                if (RxBuf[i] != DLE || escaped)
                 {
                     arr[j++] = RxBuf[i];
                 }
+                escaped = !escaped && RxBuf[i] == DLE;
             }
 
             // At least one payload byte plus two CRC bytes is required.

@@ -1,10 +1,12 @@
 #!/usr/bin/env python3
 """Stand-in for the device: no measuring device exists on these machines, so this plays its
 bootloader for the firmware update (src/Bootloader.cs) on a pseudo-terminal whose slave side
-is linked to the path PORT. Prints `ready`, then one line for each command it handles.
-Usage: python3 stubs/device.py PORT"""
+is linked to the path PORT. Prints `ready`, then one line for each command it handles, and
+waits DELAY seconds (default 0) before each reply, as a device that is slow to answer does.
+Usage: python3 stubs/device.py PORT [DELAY]"""
 import os
 import sys
+import time
 import tty
 
 SOH, EOT, DLE = 0x01, 0x04, 0x10
@@ -56,7 +58,7 @@ def log(text):
     print(text, flush=True)
 
 
-def serve(fd):
+def serve(fd, delay):
     flash, base = {}, 0
     for body in frames(fd):
         payload = body[:-2]
@@ -92,18 +94,19 @@ def serve(fd):
             continue
         else:
             continue
+        time.sleep(delay)
         os.write(fd, frame(reply))
 
 
-def main(port):
+def main(port, delay):
     master, slave = os.openpty()
     tty.setraw(slave)
     if os.path.lexists(port):
         os.remove(port)
     os.symlink(os.ttyname(slave), port)
     log("ready")
-    serve(master)
+    serve(master, delay)
 
 
 if __name__ == "__main__":
-    main(sys.argv[1])
+    main(sys.argv[1], float(sys.argv[2]) if len(sys.argv) > 2 else 0)

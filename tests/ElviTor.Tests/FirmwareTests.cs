@@ -67,16 +67,22 @@ namespace ElviTor.Tests
         [Fact]
         public void UpdateThroughTheWindowReachesTheJump()
         {
+            // With this seed the image's CRC is 0xBF17, and the device's CRC reply ends in an
+            // escaped DLE, another escaped DLE and the EOT.
+            Random random = new Random(28812);
             List<string> lines = new List<string> { Rec(4, 0, 0x1D, 0x00) };
             for (int n = 0; n < 70; n++)
             {
-                lines.Add(Rec(0, n * 16, Enumerable.Range(n, 16).Select(b => (byte)(b * 7)).ToArray()));
+                byte[] data = new byte[16];
+                random.NextBytes(data);
+                lines.Add(Rec(0, n * 16, data));
             }
             lines.Add(Rec(1, 0));
             string hexPath = WriteHex(lines.ToArray());
             string port = Path.Combine(Path.GetTempPath(), "elvitor-test-" + Guid.NewGuid().ToString("N"));
 
-            ProcessStartInfo info = new ProcessStartInfo("python3", "\"" + Path.Combine(Root(), "stubs", "device.py") + "\" " + port);
+            // The device waits 0.05 s before each reply, so the update takes several seconds.
+            ProcessStartInfo info = new ProcessStartInfo("python3", "\"" + Path.Combine(Root(), "stubs", "device.py") + "\" " + port + " 0.05");
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             using (Process device = Process.Start(info))
@@ -101,8 +107,9 @@ namespace ElviTor.Tests
                         }
                     });
                     reading.Start();
-                    Assert.True(reading.Join(10000));
+                    Assert.True(reading.Join(20000));
                     Assert.Equal("jump", output.Last());
+                    Assert.Contains("crc 0x1D000000 1120 0xBF17", output);
                     Assert.Equal(lines.Count, output.Count(l => l.StartsWith("program")));
                     ProgressBar bar = (ProgressBar)form.Controls["progressBar1"];
                     Assert.True(bar.Maximum > 0);
