@@ -84,13 +84,13 @@ namespace ElviTor
         /// Matches by exact name. If nothing matches it returns 0, which is the empty slot. For
         /// duplicate names, such as the empty entry, the first index wins.
         /// </summary>
-        public int GetCnr(string configNumber)
+        public int GetCnr(string configName)
         {
             for (int i = 0; i < count; i++)
             {
                 if(conf[i] != null)
                 {
-                    if (configNumber.Equals(conf[i].name))
+                    if (configName.Equals(conf[i].name))
                     {
                         return i;
                     }
