@@ -389,9 +389,9 @@ namespace ElviTor
             }
             ushort crcHash = CRC.GetCRC(arr, j - CRC_LEN);
 
-            ushort crcHash2 = (ushort)((arr[j - 2] << 8) + arr[j - 1]);
+            ushort receivedCrc = (ushort)((arr[j - CRC_LEN] << 8) + arr[j - 1]);
 
-            if (crcHash != crcHash2)
+            if (crcHash != receivedCrc)
             {
                 return null;
             }
